@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Text and scene manager; the host registers the scenes.
 using System;
-using UnityEngine;
 
 namespace UnityEngine.UI
 {
