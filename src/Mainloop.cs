@@ -38,18 +38,18 @@ public class Mainloop : MonoBehaviour
 
     void DeleteLastLine()
     {
-        var text = Text.text.Split('\n');
-        string thetext = string.Empty;
+        var lines = Text.text.Split('\n');
+        string kept = string.Empty;
         // Stops one short of the last segment, dropping everything after the final newline.
-        for(var i = 0; i < text.Length - 1; i++)
+        for(var i = 0; i < lines.Length - 1; i++)
         {
             if (i != 0)
             {
-                thetext += "\n";
+                kept += "\n";
             }
-            thetext += text[i];
+            kept += lines[i];
         }
-        Text.text = thetext;
+        Text.text = kept;
     }
 
     System.Collections.IEnumerator GameLoop()
